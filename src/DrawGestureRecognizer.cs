@@ -61,7 +61,7 @@ public class DrawGestureRecognizer
 	private Vector2? m_origin;
 	private float m_drawProgress;
 	private Vector2 m_originAfterDraw;
-	private bool m_drawIsSmooth;
+	private bool m_drawIsSmooth = true;
 	private float m_lastTimestamp;
 
 	private Vector2? m_lastPoint;

@@ -9,14 +9,17 @@ public class RestorePurchases : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
+        StoreEvents.OnSoomlaStoreInitialized += onSoomlaStoreInitialized;
+        StoreEvents.OnRestoreTransactionsFinished += onRestoreTransactionsFinished;
+        StoreEvents.OnItemPurchased += onItemPurchased;
         gameObject.SetActive(false);
 	}
 
 
     void OnDestroy()
     {
-        // Removes a handler that the shown code never adds; removing a handler that is not there
-        // has no effect.
+        StoreEvents.OnSoomlaStoreInitialized -= onSoomlaStoreInitialized;
+        StoreEvents.OnRestoreTransactionsFinished -= onRestoreTransactionsFinished;
         StoreEvents.OnItemPurchased -= onItemPurchased;
     }
 
