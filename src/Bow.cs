@@ -117,8 +117,6 @@ public class Bow : MonoBehaviour {
 
 		bowBackRotation.GetComponent<Animator> ().Play ("DrawAction", -1, 0);
 
-		qualitySum = 0;
-
 	}
 
 	void OnDrawProgessed(float drawProgress, Vector2? aimPoint, float raiseProgress, float penaltyRatio) {
@@ -245,6 +243,7 @@ public class Bow : MonoBehaviour {
 
 	private void onNewGame()
 	{
+		qualitySum = 0;
 		Invoke ("DoShowBow", 0.75f);
 		Invoke ("reloadSound", 0.75f);
 
