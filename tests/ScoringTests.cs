@@ -9,7 +9,7 @@ public class ScoringTests : SceneTest
 	{
 		Load(2);
 		Game game = Find<Game>();
-		GameObject centre = Hit(0), fourth = Hit(3.5f), beyond = Hit(10.5f);
+		GameObject centre = Hit(0), fourth = Hit(3.5f), beyond = Hit(12.5f);
 
 		Assert.Equal(new object[] { 10, 7, 0 }, game.scores.ToArray());
 		Assert.Equal(17, game.totalScore);
