@@ -20,27 +20,18 @@ namespace Soomla.Store
 
 	public class PurchaseWithMarket
 	{
-		public readonly string ProductId;
-		public readonly double Price;
-
 		public PurchaseWithMarket(string productId, double price)
 		{
-			ProductId = productId;
-			Price = price;
 		}
 	}
 
 	public class PurchasableVirtualItem
 	{
-		public readonly string Name;
 		public readonly string ItemId;
-		public readonly PurchaseWithMarket PurchaseType;
 
-		protected PurchasableVirtualItem(string name, string itemId, PurchaseWithMarket purchaseType)
+		protected PurchasableVirtualItem(string itemId)
 		{
-			Name = name;
 			ItemId = itemId;
-			PurchaseType = purchaseType;
 		}
 
 		/// <summary>
@@ -56,12 +47,12 @@ namespace Soomla.Store
 
 	public class VirtualGood : PurchasableVirtualItem
 	{
-		protected VirtualGood(string name, string itemId, PurchaseWithMarket purchaseType) : base(name, itemId, purchaseType) { }
+		protected VirtualGood(string itemId) : base(itemId) { }
 	}
 
 	public class LifetimeVG : VirtualGood
 	{
-		public LifetimeVG(string name, string description, string itemId, PurchaseWithMarket purchaseType) : base(name, itemId, purchaseType) { }
+		public LifetimeVG(string name, string description, string itemId, PurchaseWithMarket purchaseType) : base(itemId) { }
 	}
 
 	public static class StoreEvents
