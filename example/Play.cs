@@ -24,12 +24,12 @@ public static class Play
 		}
 	}
 
+	/// <summary>
+	/// The mouse stays where it is and held, as the engine keeps it between frames.
+	/// </summary>
 	public static void Hold(float seconds)
 	{
-		for (float t = 0; t < seconds - 0.001f; t += 0.02f) {
-			EngineHost.Mouse(Input.mousePosition, true);
-			EngineHost.Frame();
-		}
+		EngineHost.Run(seconds);
 	}
 
 	public static void Drag(Vector2 to, int steps = 10)

@@ -36,9 +36,7 @@ namespace UnityEngine
 		/// </summary>
 		public static void Reset(string prefsFile, int seed = 1)
 		{
-			foreach (GameObject go in objects.ToList())
-				if (!go.destroyed && go.transform.parent == null)
-					Object.Destroy(go);
+			DestroyRoots(true);
 			invokes.Clear();
 			pendingLevel = -1;
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
@@ -62,9 +60,7 @@ namespace UnityEngine
 		/// </summary>
 		public static void LoadScene(int level)
 		{
-			foreach (GameObject go in objects.ToList())
-				if (!go.destroyed && go.transform.parent == null && !go.kept)
-					Object.Destroy(go);
+			DestroyRoots(false);
 			Application.loadedLevel = level;
 			building = true;
 			try {
@@ -75,6 +71,13 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in objects.ToList())
 				Enter(go);
+		}
+
+		static void DestroyRoots(bool keptToo)
+		{
+			foreach (GameObject go in objects.ToList())
+				if (!go.destroyed && go.transform.parent == null && (keptToo || !go.kept))
+					Object.Destroy(go);
 		}
 
 		/// <summary>
