@@ -61,9 +61,12 @@ public class MenuTests : SceneTest
 		Find<MessagesToggle>().DisableMessages();
 		Assert.Empty(UTNotifications.Manager.Instance.scheduled);
 
-		Load(2);
+		Play.Escape();
+		Find<ExitDialog>().Confirm();
+		Scenes.Start(PrefsFile);
 		Load(0);
 		sounds = Find<SoundsToggle>();
+		Assert.Equal(0, AudioListener.volume);
 		Assert.True(sounds.enableSoundsButton.activeSelf);
 		Assert.False(sounds.disableSoundsbutton.activeSelf);
 		Assert.True(Find<MessagesToggle>().enableMessagesButton.activeSelf);

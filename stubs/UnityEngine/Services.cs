@@ -67,7 +67,16 @@ namespace UnityEngine
 		/// The level loads at the end of the frame.
 		/// </summary>
 		public static void LoadLevel(int index) { EngineHost.pendingLevel = index; }
-		public static void Quit() { Debug.Log("Application.Quit"); }
+
+		/// <summary>
+		/// Writes the preferences, as the engine does at quit.
+		/// </summary>
+		public static void Quit()
+		{
+			PlayerPrefs.Save();
+			Debug.Log("Application.Quit");
+		}
+
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 	}
 
