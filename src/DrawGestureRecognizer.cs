@@ -34,10 +34,10 @@ public class DrawGestureRecognizer
 	}
 
 	/// <summary>
-	/// This class is not a MonoBehaviour, so nothing here calls OnDestroy by itself; the static
-	/// subscription made in the constructor stays until this is called.
+	/// This class is not a MonoBehaviour, so the Gesture that made it calls OnDestroy from its own;
+	/// the static subscription made in the constructor stays until this is called.
 	/// </summary>
-	private void OnDestroy()
+	public void OnDestroy()
 	{
 		DrawFailed -= onDrawFailed;
 	}

@@ -11,7 +11,7 @@ public class FadeInOut : MonoBehaviour {
 	private float alphaTarget;
 	private float alpha;
 
-	void Start () 
+	void Awake () 
 	{
 		alpha = InitialAlpha;
 		alphaTarget = InitialAlpha;
@@ -23,9 +23,9 @@ public class FadeInOut : MonoBehaviour {
 		if (alpha == alphaTarget) {
 			return;
 		}
-		// A target of exactly zero counts as fading out; the object is deactivated when alpha
-		// reaches zero, which stops Update.
-		if (alpha != alphaTarget && alphaTarget == 0.0f) {
+		// Alpha moves down or up to the target; the object is deactivated when alpha reaches
+		// zero, which stops Update.
+		if (alpha > alphaTarget) {
 			alpha -= Time.deltaTime * speed;
 			if (alpha < alphaTarget)
 				alpha = alphaTarget;
@@ -33,7 +33,7 @@ public class FadeInOut : MonoBehaviour {
 				gameObject.SetActive(false);
 			}
 		}
-		if (alpha != alphaTarget && alphaTarget > 0.0f) {
+		if (alpha < alphaTarget) {
 			alpha += Time.deltaTime * speed;
 			if (alpha > alphaTarget)
 				alpha = alphaTarget;
@@ -66,7 +66,9 @@ public class FadeInOut : MonoBehaviour {
 	public void FadeIn(float targetAlpha = 1.0f)
 	{
 		{
-			
+			// Activation is needed because a finished fade-out leaves the object inactive. An
+			// object never active before wakes here, and Awake sets its initial alpha first.
+			gameObject.SetActive (true);
 			// Starts from the component's current alpha, so a fade interrupted midway resumes
 			// without a jump.
 			if (GetComponent<Renderer> () != null) {
@@ -81,8 +83,6 @@ public class FadeInOut : MonoBehaviour {
 				alpha = l_text.color.a;
 			}
 			alphaTarget = targetAlpha;	
-			// Activation is needed because a finished fade-out leaves the object inactive.
-			gameObject.SetActive (true);
 		}
 	}
 

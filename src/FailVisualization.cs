@@ -57,12 +57,13 @@ public class FailVisualization : MonoBehaviour {
 		var l_color = image.color;
 		var l_newColor = new Color (l_color.r, l_color.g, l_color.b, value);
 		image.color = l_newColor;
-		// Runs every frame while alpha changes, so Hide calls pile up.
+		// Runs every frame while alpha changes, so Hide calls pile up; those that come while a
+		// flash shows leave it.
 		Invoke ("Hide", 0.3f);
 	}
 
 	void Hide()
 	{
-		gameObject.GetComponent<Image>().enabled = true;
+		gameObject.GetComponent<Image>().enabled = alpha > 0.0f || alphaTarget > 0.0f;
 	}
 }

@@ -19,6 +19,11 @@ public class Gesture : MonoBehaviour
         
     }
 
+    private void OnDestroy()
+    {
+        mDrawGestureRecognizer.OnDestroy();
+    }
+
     private void Update()
     {
         if(!Active || (eventSystem != null && eventSystem.currentSelectedGameObject != null)) {
@@ -35,7 +40,7 @@ public class Gesture : MonoBehaviour
             mouseDown = true;
             return;
         }
-        else  if (Input.touchCount > 0 && !touchDown)
+        else  if (Input.touchCount > 0 && !touchDown && !mouseDown)
 		{
             mDrawGestureRecognizer.onTouchDown(this.getAimTouchPos());
             touchDown = true;

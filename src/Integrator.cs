@@ -84,7 +84,7 @@ public class Integrator
         Derivative result;
         result.dx = v;
         if (Accelerate != null)
-            result.dv = Accelerate(x, v, t + dt);
+            result.dv = Accelerate(x, v, t);
         else
             result.dv = 0;
 

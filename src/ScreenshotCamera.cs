@@ -49,6 +49,11 @@ public class ScreenshotCamera : MonoBehaviour
             // The flag is cleared first, so each request captures one frame only.
             requestedUpdateForShareScreenshot = false;
             {
+                // The previous screenshot's texture is released before the new one is made.
+                if (ShareScreenShot != null)
+                {
+                    Destroy(ShareScreenShot);
+                }
                 ShareScreenShot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
                 
                 Rect rect = new Rect(0, 0, Screen.width, Screen.height);

@@ -185,8 +185,8 @@ public class SpringInterpolator : MonoBehaviour
 
             transform.localPosition = new Vector3( m_xValue.Value, m_yValue.Value, m_zValue.Value );
         }
-        // The angles are in degrees as eulerAngles returns them, 0 to 360, and are compared with
-        // TargetRot without wrapping.
+        // The angles are in degrees as eulerAngles returns them, 0 to 360, and spring toward
+        // TargetRot the shorter way round the circle.
         transform.localRotation = Quaternion.Euler( new Vector3(m_xRotValue.Value, m_yRotValue.Value, m_zRotValue.Value) );
     }
 
@@ -212,17 +212,17 @@ public class SpringInterpolator : MonoBehaviour
 
     float AccelerateRotX(float value, float velocity, float time)
     {
-        return SpringStrength * (m_targetRot.x - value) - DampingFactor * velocity;
+        return SpringStrength * Mathf.DeltaAngle(value, m_targetRot.x) - DampingFactor * velocity;
     }
 
     float AccelerateRotY(float value, float velocity, float time)
     {
-        return SpringStrength * (m_targetRot.y - value) - DampingFactor * velocity;
+        return SpringStrength * Mathf.DeltaAngle(value, m_targetRot.y) - DampingFactor * velocity;
     }
 
     float AccelerateRotZ(float value, float velocity, float time)
     {
-        return SpringStrength * (m_targetRot.z - value) - DampingFactor * velocity;
+        return SpringStrength * Mathf.DeltaAngle(value, m_targetRot.z) - DampingFactor * velocity;
     }
         
     float AccelerateSizeX(float value, float velocity, float time)

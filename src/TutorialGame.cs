@@ -298,6 +298,7 @@ public class TutorialGame : MonoBehaviour {
 		{	
 			case TutorialState.LearnToDraw1:
 				SetState(TutorialState.LearnToDraw2);
+				m_drawFinishedTimeStamp = Time.time;
 			break;
 			case TutorialState.ShootFewArrows:
 			if (strength < 0.5f)

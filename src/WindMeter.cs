@@ -50,6 +50,9 @@ public class WindMeter : MonoBehaviour {
 			}
 			springInterpolator.TargetRot = new Vector3( 0, 180, 0 );
 		} else if (windAmount <0 ) {
+			if (GetComponent<RectTransform>().localScale == Vector3.zero) {
+				windIcon.transform.localRotation = Quaternion.Euler( Vector3.zero );
+			}
 			springInterpolator.TargetRot = Vector3.zero;
 		}
 	}

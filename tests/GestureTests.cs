@@ -102,5 +102,10 @@ public class GestureTests : SceneTest
 		Play.Release();
 		Assert.Empty(bow.arrows);
 		Assert.Equal(12, Find<Game>().arrowsLeft);
+
+		// A target below zero degrees is reached the short way, with no spin round the circle.
+		raise.TargetRot = new Vector3(0, 0, -10);
+		EngineHost.Run(2);
+		Assert.Equal(350, raise.transform.localEulerAngles.z, 1);
 	}
 }

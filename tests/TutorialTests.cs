@@ -62,6 +62,23 @@ public class TutorialTests : SceneTest
 	}
 
 	[Fact]
+	public void GuidelineHiddenInTheSceneFadesInForTheFirstDraw()
+	{
+		System.Func<int, string> build = EngineHost.SceneBuilder;
+		EngineHost.SceneBuilder = level => {
+			string name = build(level);
+			Find<TutorialGame>().HelperLine.SetActive(false);
+			return name;
+		};
+		Load(1);
+		TutorialGame tutorial = Find<TutorialGame>();
+		tutorial.Popup.Close();
+		EngineHost.Run(1);
+		Assert.True(tutorial.HelperLine.activeSelf);
+		Assert.Equal(0.6f, tutorial.HelperLine.GetComponent<Renderer>().material.color.a, 3);
+	}
+
+	[Fact]
 	public void EachFailedFirstShotGetsItsAdvice()
 	{
 		Load(1);

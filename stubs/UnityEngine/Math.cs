@@ -148,6 +148,15 @@ namespace UnityEngine
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
 		public static float Pow(float f, float p) { return MathF.Pow(f, p); }
+
+		/// <summary>
+		/// The shorter turn in degrees from current to target, in (-180, 180].
+		/// </summary>
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = ((target - current) % 360 + 360) % 360;
+			return delta > 180 ? delta - 360 : delta;
+		}
 	}
 
 	public static class Random
