@@ -187,8 +187,7 @@ public class DrawGestureRecognizer
 					m_pointArray [i] = pt;
 				}
 				tryRecognizeOrigin ();
-				Vector2 metadata = m_origin.Value;
-				DrawProgressed (Mathf.Min (m_totalDist, m_maxCircumference) / m_maxCircumference, metadata, Mathf.Min (1.0f, m_drawProgress), calculatePenaltyRatio ());
+				DrawProgressed (Mathf.Min (m_totalDist, m_maxCircumference) / m_maxCircumference, m_origin.Value, Mathf.Min (1.0f, m_drawProgress), calculatePenaltyRatio ());
 				// If the origin moves more than TouchThreshold from where the draw ended, the shot
 				// is marked as not smooth.
 				if (Vector2.Distance (m_originAfterDraw, m_origin.Value) > TouchThreshold) {
@@ -355,7 +354,7 @@ public class DrawGestureRecognizer
 	/// </summary>
 	private float calculatePenaltyRatio()
 	{
-		float norail_pointsInErrorRangeCnt, remainder, maxPenalty;
+		float l_pointsOutOfErrorRangeCnt, widthRatio, widthPenalty;
 		float l_minX = Mathf.Infinity, l_maxX = Mathf.NegativeInfinity, l_minY = Mathf.Infinity, l_maxY = Mathf.NegativeInfinity;
 		foreach(Vector2 pt in m_pointArray){
 			if (pt.x < l_minX)
@@ -371,16 +370,16 @@ public class DrawGestureRecognizer
 		// Averages half the width and half the height, so an ellipse gets a middle radius.
 		float radius = ((l_maxX - l_minX) / 2.0f + (l_maxY - l_minY) / 2.0f) / 2.0f;
 		float radiusErrorMargin = radius * ErrorThreshold;
-		norail_pointsInErrorRangeCnt = 0;
+		l_pointsOutOfErrorRangeCnt = 0;
 		foreach (Vector2 pt in m_pointArray) {
 			float l_dist = Vector2.Distance (pt, l_center);
 			if (l_dist < radius - radiusErrorMargin || l_dist > radius + radiusErrorMargin)
-				norail_pointsInErrorRangeCnt++;				
+				l_pointsOutOfErrorRangeCnt++;				
 		}
-		remainder = Mathf.Min((l_maxX - l_minX) / Screen.width, 1.0f);
+		widthRatio = Mathf.Min((l_maxX - l_minX) / Screen.width, 1.0f);
 		// For example a drawing 90% of screen width adds 0.1; the result can go above 1.
-		maxPenalty = remainder > 0.8f ? remainder - 0.8f : 0.0f;
-		return norail_pointsInErrorRangeCnt / m_pointArray.Count + maxPenalty;
+		widthPenalty = widthRatio > 0.8f ? widthRatio - 0.8f : 0.0f;
+		return l_pointsOutOfErrorRangeCnt / m_pointArray.Count + widthPenalty;
 	}
 
 }
