@@ -15,7 +15,7 @@ public class MenuCamera : MonoBehaviour
 	void Awake () {
         // t is zero at a 0.6 aspect ratio; wider screens give a positive t, for example 9:16
         // portrait gives 0.5625 - 0.6 = -0.0375, and 1.0 gives 0.4.
-        float t = (float)Screen.width / (float)Screen.height - (0.6f);
+        float t = (float)Screen.width / Screen.height - 0.6f;
 
         // Reads the world position but writes the local position, so the result matches only while
         // the target's parent has no offset.
@@ -49,9 +49,6 @@ public class MenuCamera : MonoBehaviour
     /// </summary>
     public void ZoomOutAnimation(bool animated = true)
     {
-        // This ratio is computed but never read in this method.
-        float ratioBiasForBackgroundAndTarget = (float)Screen.width / (float)Screen.height - (0.6f);
-        
         Vector3 cameraPos = new Vector3(-10.3f, 6.3f, -240.6f);
         Vector3 cameraRot = new Vector3(0, 5.3f, 5f);
         Vector3 targetRot = new Vector3(0, 117, 2.55f);

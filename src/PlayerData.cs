@@ -111,13 +111,13 @@ public class PlayerData : Singleton<PlayerData>
             {
                 _target_hits.Value++;
 				// Passes the percent toward 500 hits, for example 250 hits gives 50.
-				Achievements.target_buster.Increment((double)(_target_hits.Value / 500.0f * 100.0f));
+				Achievements.target_buster.Increment(_target_hits.Value / 500.0f * 100.0f);
             }
 
             if(score == 10){
                 _bulls_eye_hits.Value++;
                 // Passes the percent toward 200 bull's-eyes, for example 50 gives 25.
-                Achievements.eye_of_the_bull.Increment((double)(_bulls_eye_hits.Value / 200.0f * 100.0f));
+                Achievements.eye_of_the_bull.Increment(_bulls_eye_hits.Value / 200.0f * 100.0f);
             }
         }
     }
